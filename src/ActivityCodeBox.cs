@@ -132,6 +132,7 @@ public class ActivityCodeBox : MonoBehaviour
                         yield break;
                     }
                     MessageBox.Show(string.Empty, "提示", TxtReader.LocalString("activityCodeBox_prompt_desc6"), string.Empty, null);
+                    yield break;
                 }
             }
         }

@@ -20,6 +20,20 @@ public class Ad : MonoBehaviour
     void Awake()
     {
         activityAd = false;
+        StartCoroutine(LoadAd());
+    }
+
+    IEnumerator LoadAd()
+    {
+        WWW www = ResourceM.Download(URL);
+        yield return www;
+
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("广告配置下载失败:" + www.error);
+            yield break;
+        }
+        RequestAd(www.text);
     }
 
     IEnumerator DownAd(string url, UITexture texture)

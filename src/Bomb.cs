@@ -74,12 +74,12 @@ public class Bomb : MonoBehaviour {
     }
 	
     /// <summary>
-    /// Returns true only once hp drops below zero, so a hit exactly equal to the remaining hp does
-    /// not kill; e.g. hp 1 hit by 1 survives at 0.
+    /// Returns true once hp reaches zero, so a hit exactly equal to the remaining hp kills; e.g. hp 1
+    /// hit by 1 dies at 0.
     /// </summary>
     public bool Attacked(float attHp) {
         hp -= attHp;
-        if(hp < 0) {
+        if(hp <= 0) {
             return true;
         } else {
             return false;

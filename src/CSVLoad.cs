@@ -235,8 +235,6 @@ public class CSVLoad : MonoBehaviour {
                 if (isArea) {
                     i++;
                     if (i >= src.Length) {
-                        list.Add(skipWhiteSpace ? buffer.ToString().Trim() : buffer.ToString());
-                        buffer.Remove(0, buffer.Length);
                         isArea = false;
                     } else {
                         v = src[i];
@@ -247,7 +245,7 @@ public class CSVLoad : MonoBehaviour {
                             buffer.Remove(0, buffer.Length);
                             isArea = false;
                         } else {
-                            buffer.Append(v);
+                            i--;
                             isArea = false;
                         }
                     }
@@ -267,8 +265,8 @@ public class CSVLoad : MonoBehaviour {
             }
         }
 		
-        // A last row without a trailing newline is kept only if its final cell is non-empty.
-        if (buffer.Length != 0) {
+        // A last row without a trailing newline is kept whenever it holds a cell.
+        if (list.Count > 0 || buffer.Length > 0) {
             list.Add(skipWhiteSpace ? buffer.ToString().Trim() : buffer.ToString());
             lines.Add(list);
         }

@@ -184,6 +184,7 @@ public class Eater : MonoBehaviour {
         if (c > 0)
         {
             HpCtr.Play(transform, c);
+            Factory.HistoryCount += (ulong)c;
         }
 
         if (NewBie.step == NewBieStep.CLICK_FUCK)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -88,7 +89,7 @@ public class Factory : MonoBehaviour
 	public static Dictionary<int, int> achievement = new Dictionary<int, int>();
     /// <summary>
     /// Sum of building speeds 1 to 10, plus the flat bonus, times the achievement factor and
-    /// mountain boost. Reading it can also fire one-time popups and set PreSpeed.
+    /// mountain boost. Reading it can also fire one-time popups.
     /// </summary>
     public static double CurrSpeed
     {
@@ -128,7 +129,6 @@ public class Factory : MonoBehaviour
 			if(MountainCtr.speedUpCount > 0)
 				speed *= MountainCtr.speedUpCount;
 
-			PreSpeed = speed;
             return speed;
         }
     }
@@ -465,6 +465,7 @@ public class Factory : MonoBehaviour
 		time = Time.time;
 		StartCoroutine(Product());
 		StartCoroutine(AutoDelete());
+		if (IsFirstRun == 1) StartCoroutine(ShowFirstGift());
 	}
 
     public static void Save()

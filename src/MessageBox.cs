@@ -76,7 +76,7 @@ public class MessageBox : MonoBehaviour
 	/// submit button. The title "警告" moves submit left and shows the second button, which only
 	/// closes.
 	/// </summary>
-	public static void Show(string iconName, string title, string desc, string lockDesc, string submit = null)
+	public static void Show(string iconName, string title, string desc, string lockDesc = "", string submit = null)
 	{
 		if (instance == null)
 		{

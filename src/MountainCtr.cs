@@ -235,7 +235,7 @@ public class MountainCtr : MonoBehaviour {
 		Mountain.instance.info.currAttackHP += attHP;
 		// HP is always rederived from maxHP minus the accumulated damage rather than decremented,
 		// so currAttackHP is the real progress value. It can go past maxHP, which makes currHP
-		// negative on the killing tap.
+		// zero or negative on the killing tap.
 		Mountain.instance.info.currHP = (long)Mountain.instance.info.maxHP - Mountain.instance.info.currAttackHP;
 
 		Factory.HistoryCost+=(ulong)attson;
@@ -243,7 +243,7 @@ public class MountainCtr : MonoBehaviour {
 
 		achivementCost = attson / Factory.Total;
 
-		if(Mountain.instance.info.currHP<0)
+		if(Mountain.instance.info.currHP<=0)
 		{
 			StopCoroutine("passedTime");
 			isCalculate = true;
@@ -433,6 +433,7 @@ public class MountainCtr : MonoBehaviour {
 		{
 			valueAdd2 = false;
 			Factory.mountSkills[index+1000].onDouble = true;
+			Factory.mountSkills[1004].onUse = false;
 		}
 		switch(index)
 		{
@@ -454,7 +455,10 @@ public class MountainCtr : MonoBehaviour {
 			break;
 		case 5:
 			if(lastButton>=0)
+			{
 				clearTime();
+				Factory.mountSkills[1005].onUse = false;
+			}
 			else
 				return;
 			break;

@@ -50,8 +50,7 @@ public class NewBie : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A second, separate step used for notify arrows; it is not loaded from PlayerPrefs here, only
-	/// written.
+	/// A second, separate step used for notify arrows; Awake loads it back from PlayerPrefs.
 	/// </summary>
 	public static NewBieStep step_notify {
 		get {
@@ -69,6 +68,7 @@ public class NewBie : MonoBehaviour {
 
 	void Awake () {
 		instance = this;
+		_step_notify = (NewBieStep)PlayerPrefs.GetInt ("newbie_notify", (int)NewBieStep.END);
 
 		// Runs after instance is set, because the setter calls Redraw, which reads instance.
 		step = (NewBieStep)PlayerPrefs.GetInt ("newbie", 0);

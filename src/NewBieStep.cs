@@ -1,0 +1,25 @@
+/// <summary>
+/// Tutorial steps; a fresh game starts at the first, CLICK_HOUSE.
+/// </summary>
+public enum NewBieStep
+{
+	CLICK_HOUSE,
+	CLICK_ADD,
+	CLICK_ADD2,
+	CLICK_FUCK,
+	CLICK_STORE,
+	CLICK_STORE1,
+	CLICK_STORE2,
+	CLICK_STORE3,
+	CLICK_STORE4,
+	CLICK_MOUNTAIN,
+	CLICK_ATTMOUNTAIN,
+	CLICK_SKILL,
+	CLICK_USESKILL,
+	CLICK_ITEM,
+	CLICK_ITEM2,
+	CLICK_CELL,
+	EMPTY1,
+	EMPTY2,
+	END
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Texts of the game by key, from the strings table (key, value), read once.
+/// </summary>
+public class TxtReader
+{
+	static Dictionary<string, CSVKeyValuePair> texts;
+
+	/// <summary>
+	/// A key with no row gives the key itself.
+	/// </summary>
+	public static string LocalString(string key)
+	{
+		if (texts == null)
+		{
+			texts = new Dictionary<string, CSVKeyValuePair>();
+			foreach (Dictionary<string, string> row in CSVLoad.ReadCsvResource("strings"))
+			{
+				CSVKeyValuePair pair = new CSVKeyValuePair();
+				pair.key = row["key"];
+				pair.value = row["value"];
+				texts[pair.key] = pair;
+			}
+		}
+		CSVKeyValuePair text;
+		return texts.TryGetValue(key, out text) ? text.value : key;
+	}
+}
