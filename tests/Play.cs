@@ -11,10 +11,12 @@ using Xunit;
 public static class Play
 {
 	public static string Prefs = Path.Combine(Path.GetTempPath(), "game-tests.prefs.txt");
+	public static StringWriter Log;
 
 	public static void Start(string prefs = "")
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS", Prefs);
+		Console.SetOut(Log = new StringWriter());
 		File.WriteAllText(Prefs, prefs);
 		PlayerPrefs.Reload();
 		GameScene.Build();
