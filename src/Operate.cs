@@ -42,14 +42,7 @@ public class Operate : MonoBehaviour
 			instance.store.SetActive(value == STATE.商店);
 			instance.achievement.SetActive(value == STATE.成就);
 			instance.mountain.SetActive(value == STATE.移山);
-			// NewBie.Redraw throws until NewBie has woken.
-			try
-			{
-				NewBie.Redraw();
-			}
-			catch (System.NullReferenceException)
-			{
-			}
+			NewBie.Redraw();
 		}
 	}
 

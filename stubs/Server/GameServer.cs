@@ -1,4 +1,4 @@
-// Stands in for the game's server: activation codes (/interfaces/ac.ashx), the ad configuration (/yugong/ad.php)
+// Stands in for the game's server: activation codes (/interfaces/ac.ashx), the ad configuration (the path of Ad.URL)
 // and the ad images (/img/NAME.png), served from a data folder on 127.0.0.1.
 using System.Net;
 using System.Net.Sockets;
