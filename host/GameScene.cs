@@ -460,6 +460,7 @@ public static class GameScene
 		MyItems my = mine.AddComponent<MyItems>();
 		my.itemPrefab = ItemCellPrefab(root);
 		my.ad = Go("MyItemsAd", s, 0, y - 100).transform;
+		ui.myItems = my;
 		return go;
 	}
 
@@ -665,7 +666,7 @@ public static class GameScene
 			sc.UsingS = Sprite("Using", bt, "skill_using", 90, 90, 0, 0);
 			sc.UsingS.gameObject.AddComponent<UIProgressBar>();
 			sc.UsingS.gameObject.SetActive(false);
-			sc.fire = Sprite("Fire", bt, "z12", 40, 40, 0, 81);
+			sc.fire = Sprite("Fire", sc.UsingS.transform, "z12", 40, 40, 0, 81);
 			sc.fire.gameObject.SetActive(false);
 			GameObject usetime = Sprite("usetime", bt, "skill_usetime", 90, 90, 0, 0).gameObject;
 			usetime.SetActive(false);
@@ -746,7 +747,7 @@ public static class GameScene
 		ctr.say = new UILabel[3];
 		for (int i = 0; i < 3; i++)
 		{
-			UILabel l = Label("Say" + i, t, "", 0, 250 - 80 * i);
+			UILabel l = Label("Say" + i, t, i == 2 ? "網路連線中……" : "", 0, 250 - 80 * i);
 			ctr.say[i] = l;
 			TweenColor tc = Tween<TweenColor>(l.gameObject);
 			tc.to = new Color(1, 0, 0, 1);

@@ -16,6 +16,8 @@ public static class Program
 	{
 		Console.OutputEncoding = Encoding.UTF8;
 		GameScene.Build();
+		// The first frame (the Start messages) is shown before any tap, so a first command is not undone by it.
+		Runtime.Frame();
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		Thread reader = new Thread(() =>
@@ -222,6 +224,11 @@ public static class Program
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled)
 			Console.WriteLine(PathOf(t) + " [" + sprite.spriteName + "]");
+		if (t.GetComponent<UIScrollView>() != null)
+			Console.WriteLine(PathOf(t) + " @" + t.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + t.localPosition.y.ToString(CultureInfo.InvariantCulture));
+		UITexture texture = t.GetComponent<UITexture>();
+		if (texture != null && texture.enabled && texture.mainTexture != null)
+			Console.WriteLine(PathOf(t) + " <" + texture.width + "x" + texture.height + ">");
 		for (int i = 0; i < t.childCount; i++) Look(t.GetChild(i));
 	}
 

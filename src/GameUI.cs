@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The game screen: the total and the speed, the house, and the sons walking in rect.
@@ -28,6 +29,8 @@ public class GameUI : MonoBehaviour
 	{
 		instance = this;
 		LastFuck.Restore();
+		// Through an object that stays active: the mountain screen's reward and skill change the speed while this one is hidden.
+		CoroutineSupport.Start(Bank());
 
 		house.eClick += (target) =>
 		{
@@ -42,9 +45,19 @@ public class GameUI : MonoBehaviour
 
 	void Update()
 	{
-		// Banks the output at the old speed whenever the speed changed.
-		Factory.UpdateSpeed();
 		Redraw();
+	}
+
+	/// <summary>
+	/// Banks the output at the old speed whenever the speed changed, each frame.
+	/// </summary>
+	static IEnumerator Bank()
+	{
+		while (true)
+		{
+			Factory.UpdateSpeed();
+			yield return null;
+		}
 	}
 
 	void OnApplicationQuit()
@@ -60,10 +73,12 @@ public class GameUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows one more son, walking at a random place in rect.
+	/// Shows one more son, walking at a random place in rect; the oldest go first so that no more than MaxVisual show.
 	/// </summary>
 	public void New(bool manual)
 	{
+		while (PersonPool.Count > 0 && PersonPool.Count >= Factory.MaxVisual)
+			Delete();
 		GameObject go = Util.InstantiateLayer(personPrefab, personRoot);
 		Man man = go.GetComponent<Man>();
 		man.ownerType = Man.OwnerType.Game;

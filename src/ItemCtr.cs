@@ -39,5 +39,6 @@ public class ItemCtr : MonoBehaviour
 		Redraw();
 		BuyDialog.Hide();
 		StoreUI.Redraw();
+		StoreUI.RedrawMyItems();
 	}
 }

@@ -238,8 +238,8 @@ public class MountainCtr : MonoBehaviour {
 		// zero or negative on the killing tap.
 		Mountain.instance.info.currHP = (long)Mountain.instance.info.maxHP - Mountain.instance.info.currAttackHP;
 
-		Factory.HistoryCost+=(ulong)attson;
 		Mountain.instance.info.currCost+=(long)attson;
+		Factory.HistoryCost+=(ulong)attson;
 
 		achivementCost = attson / Factory.Total;
 

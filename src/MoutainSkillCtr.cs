@@ -29,11 +29,11 @@ public class MoutainSkillCtr : MonoBehaviour {
 	
 	/// <summary>
 	/// calculateTime is in seconds while timeCost is multiplied by 60 here; -1 means no cooldown
-	/// running.
+	/// running, and so does 0 (Start reads 0 for an end time saved within the last second).
 	/// </summary>
 	public bool isCoolDown{
 		get{
-			return calculateTime >= 0  && calculateTime < info.timeCost * 60;
+			return calculateTime > 0  && calculateTime < info.timeCost * 60;
 		}
 	}
 	

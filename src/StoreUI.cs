@@ -10,6 +10,7 @@ public class StoreUI : MonoBehaviour
 	public LevelInfo[] levels;
 	public ItemCtr[] items;
 	public SkillItem[] skills;
+	public MyItems myItems;
 
 	void Awake()
 	{
@@ -26,5 +27,18 @@ public class StoreUI : MonoBehaviour
 			item.Redraw();
 		foreach (SkillItem skill in instance.skills)
 			skill.Redraw();
+	}
+
+	/// <summary>
+	/// The list of owned items fills only at its start, and its Redraw adds cells: after a buy it is
+	/// emptied and filled anew, while shown (its start has run).
+	/// </summary>
+	public static void RedrawMyItems()
+	{
+		if (instance == null || !instance.myItems.gameObject.activeInHierarchy)
+			return;
+		foreach (Transform cell in instance.myItems.transform)
+			Destroy(cell.gameObject);
+		instance.myItems.Redraw();
 	}
 }

@@ -16,6 +16,7 @@ public class Toy
 		set
 		{
 			PlayerPrefs.SetInt("toy_count", value);
+			Lighting.Redraw();
 		}
 	}
 
@@ -29,6 +30,5 @@ public class Toy
 		Factory.HistoryCoinCost += price;
 		count++;
 		BuyDialog.Hide();
-		Lighting.Redraw();
 	}
 }

@@ -1,0 +1,89 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 11: the coin shop and the charge dialog, through the billing stand-in.
+/// </summary>
+public class PaymentTests
+{
+	static void OpenActivation()
+	{
+		Play.Click("UI Root/Tabs/Store");
+		Play.Click("UI Root/Store/Scroll/Level9/Add");
+	}
+
+	[Fact]
+	public void PaidCoinPackAddsItsCoinsAndSavesThem()
+	{
+		Play.Start("is_first_run=0\ncoin=100");
+		Play.Click("UI Root/Top/Buy");
+		BillingSdk.AnswerPaidOnce();
+		Play.Click("UI Root/CoinShop/Coin1200");
+		Assert.Equal(1300UL, Factory.TotalCoin);
+		Assert.Contains("coin=1300", File.ReadAllText(Play.Prefs));
+		Runtime.Frame();
+		Assert.Equal("x1300", Play.Get<UILabel>("UI Root/Top/Coins").text);
+	}
+
+	[Fact]
+	public void PaidActivationLiftsTheLimitAndPays1800Coins()
+	{
+		Play.Start("is_first_run=0\nlevel_1_amount=10");
+		OpenActivation();
+		Assert.True(Play.Find("UI Root/ChargeDialog").activeSelf);
+		BillingSdk.AnswerPaidOnce();
+		Play.Click("UI Root/ChargeDialog/Submit");
+		Assert.False(Factory.IsLevelLimit(9));
+		Assert.False(Factory.IsLevelLimit(10));
+		Assert.Equal(1800UL, Factory.TotalCoin);
+		Play.Restart();
+		Assert.False(Factory.IsLevelLimit(10));
+		Assert.Equal(1800UL, Factory.TotalCoin);
+		OpenActivation();
+		Assert.False(Play.Find("UI Root/ChargeDialog").activeSelf);
+	}
+
+	[Fact]
+	public void UnpaidAnswerGrantsNothing()
+	{
+		Play.Start("is_first_run=0");
+		Play.Click("UI Root/Top/Buy");
+		Play.Click("UI Root/CoinShop/Coin400");
+		OpenActivation();
+		Play.Click("UI Root/ChargeDialog/Submit");
+		Play.Wait(0.1f);
+		Assert.Contains("[Billing] payment not made: 30000836586403", Play.Log.ToString());
+		Assert.Contains("[Billing] payment not made: 30000836586402", Play.Log.ToString());
+		Assert.Equal(0UL, Factory.TotalCoin);
+		Assert.True(Factory.IsLevelLimit(9));
+	}
+
+	[Fact]
+	public void DoublingTakes1200CoinsAndShakesWithFewer()
+	{
+		Play.Start("is_first_run=0\ncoin=1500\nmanual_count=1000");
+		Play.Click("UI Root/Game/ChargeBtn");
+		Play.Click("UI Root/ChargeDialog/Submit");
+		Assert.Equal(2000UL, Factory.Total);
+		Assert.Equal(300UL, Factory.TotalCoin);
+		Play.Click("UI Root/Game/ChargeBtn");
+		Play.Click("UI Root/ChargeDialog/Submit");
+		Runtime.Frame();
+		Assert.True(Play.Get<TweenColor>("UI Root/ChargeDialog/Desc").enabled);
+		Assert.True(Play.Find("UI Root/ChargeDialog").activeSelf);
+		Assert.Equal(2000UL, Factory.Total);
+		Assert.Equal(300UL, Factory.TotalCoin);
+	}
+
+	[Fact]
+	public void DoublingAboveOneTrillionAddsOneTrillion()
+	{
+		Play.Start("is_first_run=0\ncoin=1200\nmanual_count=3000000000000");
+		Play.Click("UI Root/Game/ChargeBtn");
+		Runtime.Frame();
+		Assert.Equal(TxtReader.LocalString("chargeItemInfo_trillion"), Play.Get<UILabel>("UI Root/ChargeDialog/Offer/Func").text);
+		Play.Click("UI Root/ChargeDialog/Submit");
+		Assert.Equal(4000000000000UL, Factory.Total);
+	}
+}
