@@ -10,16 +10,7 @@ public class Init
 	public static string GetInitSetting(string key, string def)
 	{
 		if (settings == null)
-		{
-			settings = new Dictionary<string, CSVKeyValuePair>();
-			foreach (Dictionary<string, string> row in CSVLoad.ReadCsvResource("settings"))
-			{
-				CSVKeyValuePair pair = new CSVKeyValuePair();
-				pair.key = row["key"];
-				pair.value = row["value"];
-				settings[pair.key] = pair;
-			}
-		}
+			settings = TxtReader.ReadPairs("settings");
 		CSVKeyValuePair setting;
 		return settings.TryGetValue(key, out setting) ? setting.value : def;
 	}

@@ -13,17 +13,24 @@ public class TxtReader
 	public static string LocalString(string key)
 	{
 		if (texts == null)
-		{
-			texts = new Dictionary<string, CSVKeyValuePair>();
-			foreach (Dictionary<string, string> row in CSVLoad.ReadCsvResource("strings"))
-			{
-				CSVKeyValuePair pair = new CSVKeyValuePair();
-				pair.key = row["key"];
-				pair.value = row["value"];
-				texts[pair.key] = pair;
-			}
-		}
+			texts = ReadPairs("strings");
 		CSVKeyValuePair text;
 		return texts.TryGetValue(key, out text) ? text.value : key;
+	}
+
+	/// <summary>
+	/// A key, value table of the resources, by key.
+	/// </summary>
+	public static Dictionary<string, CSVKeyValuePair> ReadPairs(string name)
+	{
+		Dictionary<string, CSVKeyValuePair> pairs = new Dictionary<string, CSVKeyValuePair>();
+		foreach (Dictionary<string, string> row in CSVLoad.ReadCsvResource(name))
+		{
+			CSVKeyValuePair pair = new CSVKeyValuePair();
+			pair.key = row["key"];
+			pair.value = row["value"];
+			pairs[pair.key] = pair;
+		}
+		return pairs;
 	}
 }
