@@ -55,8 +55,8 @@ public class GameUI : MonoBehaviour
 	{
 		while (true)
 		{
-			Factory.UpdateSpeed();
 			yield return null;
+			Factory.UpdateSpeed();
 		}
 	}
 
