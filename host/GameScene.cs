@@ -65,10 +65,8 @@ public static class GameScene
 		GameObject pay = Go("PaymentNotifier", null);
 		pay.AddComponent<PaymentNotifier>();
 
+		// Every screen is active so that its Awake runs; Operate's Start then shows only the game screen.
 		Runtime.EndScene();
-
-		// Every screen was active so that its Awake ran; now only the game screen shows.
-		Operate.State = Operate.STATE.游戏;
 
 		// The mountain tiles are copies of one prefab: numbered so a path reaches each.
 		if (Mountain.instance != null)
