@@ -217,7 +217,7 @@ public static class GameScene
 		SKILL_TYPE[] types = { SKILL_TYPE.神之左手, SKILL_TYPE.挖掘精修, SKILL_TYPE.幸运之吻, SKILL_TYPE.金伙金伙, SKILL_TYPE.绝对零度, SKILL_TYPE.智商压制 };
 		int[] maxLevel = { 20, 20, 20, 20, 10, 10 };
 		int[] costCondition = { 5, 5, 5, 5, 3, 3 };
-		float[] baseManCost = { 5, 10, 20000, 50000, 100000, 100000 };
+		float[] baseManCost = { 50000, 100000, 20000, 50000, 100000, 100000 };
 		for (int i = 0; i < 6; i++)
 		{
 			MountainSkillInfo s = go.AddComponent<MountainSkillInfo>();
@@ -361,11 +361,13 @@ public static class GameScene
 		newbie.arraw2_label = Go("Arrow2Label", t, 0, 0);
 		Label(newbie.arraw2_label, "點一下老灰阿，把他趕走！");
 
-		// The pest, its speech bubble and the last attacks.
-		GameObject bubble = Go("Bubble", t, 0, 0);
+		// The pest and its speech bubble, under an object that stays active whichever screen is shown: the pest
+		// keeps coming and shows itself only on this screen. Then the last attacks.
+		Transform pest = Go("Pest", root).transform;
+		GameObject bubble = Go("Bubble", pest, 0, 0);
 		Sprite(bubble, "bubble");
 		UILabel say = Label("Say", bubble.transform, "", 0, 0);
-		GameObject eaterGo = Go("Eater", t, 0, -150);
+		GameObject eaterGo = Go("Eater", pest, 0, -150);
 		Sprite(eaterGo, "30010_1");
 		eaterGo.AddComponent<BoxCollider>().size = new Vector3(100, 120, 0);
 		eaterGo.AddComponent<Button>();
@@ -451,6 +453,12 @@ public static class GameScene
 			si.nameLabel = Label("Name", b.transform, "", 0, -60);
 			si.levelLabel = Label("Level", b.transform, "", 0, -80);
 			ui.skills[i] = si;
+			if (i == 0)
+			{
+				GameObject arrow = Go("arraw", b.transform, 0, 90);
+				Sprite(arrow, "arrow");
+				arrow.SetActive(false);
+			}
 		}
 
 		y -= 180;
@@ -811,6 +819,11 @@ public static class GameScene
 		box.wechatBtn = Btn("Fans", t, "button", 200, 60, 0, -140, "");
 		box.closeBtn = Btn("Close", t, "close", 50, 50, 230, 180, null);
 		box.openBtn = Btn("CodeBtn", game, "code", 80, 80, 250, 250, null);
+		// The game screen's two corner buttons, kept in from the screen's edges.
+		LeftRight lr = game.gameObject.AddComponent<LeftRight>();
+		lr.l = game.Find("Lighting");
+		lr.r = box.openBtn.transform;
+		lr.sep = 70;
 		return go;
 	}
 
@@ -871,16 +884,21 @@ public static class GameScene
 	{
 		GameObject go = Go("Ad", root);
 		Ad ad = go.AddComponent<Ad>();
-		ad.texture = Texture("Down", go.transform, 0, -440);
-		ad.ad1 = Texture("TopL", go.transform, -250, 400);
-		ad.ad2 = Texture("TopR", go.transform, 250, 400);
-		ad.ad3 = Texture("Boutique", go.transform, 0, 300);
-		ad.ad3.gameObject.AddComponent<BoxCollider>().size = new Vector3(600, 100, 0);
+		ad.texture = Texture("Down", go.transform, 0, -440, 640, 100);
+		ad.ad1 = Texture("TopL", go.transform, -250, 400, 200, 100);
+		ad.ad2 = Texture("TopR", go.transform, 250, 400, 200, 100);
+		ad.ad3 = Texture("Boutique", go.transform, 0, 300, 600, 100);
 	}
 
-	static UITexture Texture(string name, Transform parent, float x, float y)
+	/// <summary>
+	/// An ad: a texture with a collider and a Button, so a tap on it reaches Ad.
+	/// </summary>
+	static UITexture Texture(string name, Transform parent, float x, float y, int w, int h)
 	{
-		UITexture tex = Go(name, parent, x, y).AddComponent<UITexture>();
+		GameObject go = Go(name, parent, x, y);
+		go.AddComponent<BoxCollider>().size = new Vector3(w, h, 0);
+		go.AddComponent<Button>();
+		UITexture tex = go.AddComponent<UITexture>();
 		tex.width = 0;
 		tex.height = 0;
 		return tex;

@@ -157,6 +157,13 @@ public static class Program
 	{
 		GameObject go = Find(path);
 		if (go == null) return;
+		// A touch reaches only what its collider covers: a collider shrunk to nothing takes no tap.
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box != null && box.size == Vector3.zero)
+		{
+			Console.WriteLine("no tap reaches " + path);
+			return;
+		}
 		// The touch at the object's place on the screen (the screen's centre is the UI's origin).
 		Vector3 p = Vector3.zero;
 		for (Transform t = go.transform; t != null; t = t.parent) p += t.localPosition;

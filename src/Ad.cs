@@ -78,18 +78,22 @@ public class Ad : MonoBehaviour
         if (config.Contains("down_ad_url"))
         {
             openUrl = config["down_ad_url"].ToString();
+            texture.GetComponent<Button>().eClick += delegate (GameObject target) { Application.OpenURL(openUrl); };
         }
         if (config.Contains("top_l_ad_url"))
         {
             url1 = config["top_l_ad_url"].ToString();
+            ad1.GetComponent<Button>().eClick += delegate (GameObject target) { Application.OpenURL(url1); };
         }
         if (config.Contains("top_r_ad_url"))
         {
             url2 = config["top_r_ad_url"].ToString();
+            ad2.GetComponent<Button>().eClick += delegate (GameObject target) { Application.OpenURL(url2); };
         }
         if (config.Contains("boutique_ad_url"))
         {
             url3 = config["boutique_ad_url"].ToString();
+            ad3.GetComponent<Button>().eClick += delegate (GameObject target) { Application.OpenURL(url3); };
         }
 
         if (config.Contains("down_ad"))

@@ -35,6 +35,10 @@ public class ChargeDelegate
 			return "30000836586404";
 		if (sku == ChargeSku.Coin3600)
 			return "30000836586405";
+		if (sku == ChargeSku.Coin40000)
+			return "30000836586406";
+		if (sku == ChargeSku.Coin85000)
+			return "30000836586407";
 		return string.Empty;
 	}
 }

@@ -342,6 +342,9 @@ public class Factory : MonoBehaviour
 					case AchievementType.Excavate:
 					isReach = mountSkills[1001].level >= info.value;
 					break;
+					case AchievementType.Friend:
+					isReach = ShareCount >= info.value;
+					break;
                 }
 
                 if (isReach)

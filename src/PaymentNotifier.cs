@@ -67,6 +67,16 @@ public class PaymentNotifier : MonoBehaviour
                         product = ChargeSku.Coin3600;
                         break;
                     }
+                case "30000836586406":
+                    {
+                        product = ChargeSku.Coin40000;
+                        break;
+                    }
+                case "30000836586407":
+                    {
+                        product = ChargeSku.Coin85000;
+                        break;
+                    }
             }
             onFinishPendingTransaction(product, 1);
         }

@@ -15,6 +15,10 @@ public class StoreUI : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// The tutorial's arrows on this screen, drawn by NewBie at their steps.
+		NewBie.arraw1 = levels[0].arraw;
+		NewBie.arraw5 = levels[1].arraw;
+		NewBie.arrawSkill = skills[0].transform.Find("arraw").gameObject;
 	}
 
 	public static void Redraw()

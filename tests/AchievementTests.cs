@@ -37,17 +37,21 @@ public class AchievementTests
 		Cell("Son", 0).SendMessage("OnClick");
 		Runtime.Frame();
 		Assert.Equal(12UL, Factory.Coin);
-		Assert.False(Flag().activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("achivmentID201isShare", 0));
+		// The claim shared it, and that first share reaches 1201: the mark goes once that is claimed too.
+		Assert.True(Flag().activeSelf);
+		Cell("Friend", 0).SendMessage("OnClick");
+		Runtime.Frame();
+		Assert.False(Flag().activeSelf);
 		Cell("Son", 0).SendMessage("OnClick");
-		Assert.Equal(12UL, Factory.Coin);
+		Assert.Equal(17UL, Factory.Coin);
 
 		Play.Restart();
 		Play.Click("UI Root/Tabs/Achievement");
 		Runtime.Frame();
 		Assert.Equal(0, Factory.GetAchievementStatus(201));
 		Assert.False(Cell("Son", 0).transform.Find("bonus").gameObject.activeSelf);
-		Assert.Equal(12UL, Factory.Coin);
+		Assert.Equal(17UL, Factory.Coin);
 	}
 
 	[Fact]
@@ -68,7 +72,7 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void TheShareButtonOfAClaimedOneSharesAndGoes()
+	public void TheShareButtonOfAClaimedOneSharesGoesAndReachesTheFirstSharingOne()
 	{
 		Play.Start(Fresh + "level_5_amount=1\n");
 		Play.Click("UI Root/Tabs/Achievement");
@@ -85,6 +89,8 @@ public class AchievementTests
 		Assert.False(share.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("achivmentID402isShare", 0));
 		Assert.Equal(1UL, Factory.ShareCount);
+		Assert.Equal(1, Factory.GetAchievementStatus(1201));
+		Assert.Equal(-1, Factory.GetAchievementStatus(1202));
 	}
 
 	[Fact]

@@ -9,7 +9,7 @@ public class MountainTests
 	/// <summary>
 	/// A tab's tap, then a frame: the screen's Start runs before the next tap, as in the host.
 	/// </summary>
-	public static void Show(string tab)
+	internal static void Show(string tab)
 	{
 		Play.Click("UI Root/Tabs/" + tab);
 		Runtime.Frame();

@@ -13,17 +13,20 @@ public class PaymentTests
 		Play.Click("UI Root/Store/Scroll/Level9/Add");
 	}
 
-	[Fact]
-	public void PaidCoinPackAddsItsCoinsAndSavesThem()
+	[Theory]
+	[InlineData(1200)]
+	[InlineData(40000)]
+	[InlineData(85000)]
+	public void PaidCoinPackAddsItsCoinsAndSavesThem(int pack)
 	{
 		Play.Start("is_first_run=0\ncoin=100");
 		Play.Click("UI Root/Top/Buy");
 		BillingSdk.AnswerPaidOnce();
-		Play.Click("UI Root/CoinShop/Coin1200");
-		Assert.Equal(1300UL, Factory.TotalCoin);
-		Assert.Contains("coin=1300", File.ReadAllText(Play.Prefs));
+		Play.Click("UI Root/CoinShop/Coin" + pack);
+		Assert.Equal(100UL + (ulong)pack, Factory.TotalCoin);
+		Assert.Contains("coin=" + (100 + pack), File.ReadAllText(Play.Prefs));
 		Runtime.Frame();
-		Assert.Equal("x1300", Play.Get<UILabel>("UI Root/Top/Coins").text);
+		Assert.Equal("x" + (100 + pack), Play.Get<UILabel>("UI Root/Top/Coins").text);
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public class PestTests
 	/// </summary>
 	static Eater QuickPest()
 	{
-		Eater e = Play.Get<Eater>("UI Root/Game/Eater");
+		Eater e = Play.Get<Eater>("UI Root/Pest/Eater");
 		e.deltaTime = 0.05f;
 		e.ratio = 100;
 		e.speed = 100000;
@@ -45,19 +45,29 @@ public class PestTests
 	}
 
 	[Fact]
+	public void ThePestStillComesAndBitesAfterAVisitToTheStore()
+	{
+		Play.Start(Owner);
+		QuickPest();
+		MountainTests.Show("Store");
+		MountainTests.Show("Game");
+		Until(() => Factory.EatCost > 0);
+	}
+
+	[Fact]
 	public void ATapDrivesItOffAndPaysFiveSecondsOfOutput()
 	{
 		Play.Start(Owner);
 		QuickPest();
 		Until(() => Eater.eating && Eater.visiual);
 		ulong before = Factory.HistoryCount;
-		Play.Click("UI Root/Game/Eater");
-		Play.Click("UI Root/Game/Eater");
+		Play.Click("UI Root/Pest/Eater");
+		Play.Click("UI Root/Pest/Eater");
 		Assert.Equal(1, Stat.manulFuck);
 		Assert.False(Eater.eating);
 		Play.Wait(2.1f);
 		Assert.Equal(before + 5, Factory.HistoryCount);
-		Assert.Equal("+5", Play.Get<UILabel>("UI Root/Game/HpPopup(Clone)").text);
+		Assert.Equal("+5", Play.Get<UILabel>("UI Root/Pest/HpPopup(Clone)").text);
 	}
 
 	[Fact]

@@ -113,7 +113,7 @@ public class ServerTests : IDisposable
 	static readonly string[][] Ads = { new[] { "Down", "down" }, new[] { "TopL", "top_l" }, new[] { "TopR", "top_r" }, new[] { "Boutique", "boutique" } };
 
 	[Fact]
-	public void AdsOnHoldTheImagesAtTheirSizes()
+	public void AdsOnHoldTheImagesAtTheirSizesAndATapOpensTheirAddress()
 	{
 		Func<bool> loaded = () => Array.TrueForAll(Ads, a => Play.Get<UITexture>("UI Root/Ad/" + a[0]).mainTexture != null);
 		for (int i = 0; i < 100 && !loaded(); i++) Play.Wait(0.05f);
@@ -123,11 +123,13 @@ public class ServerTests : IDisposable
 			UITexture tex = Play.Get<UITexture>("UI Root/Ad/" + a[0]);
 			Assert.Equal(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), tex.width);
 			Assert.Equal(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)), tex.height);
+			Play.Click("UI Root/Ad/" + a[0]);
+			Assert.Contains("OpenURL: http://ads.studio.example/go/" + a[1], Play.Log.ToString());
 		}
 	}
 
 	[Fact]
-	public void AdsOffDownloadNone()
+	public void AdsOffDownloadNoneAndOpenNothing()
 	{
 		Environment.SetEnvironmentVariable("GAME_AD_CONFIG", "ad_off.json");
 		try
@@ -138,6 +140,8 @@ public class ServerTests : IDisposable
 			Assert.Contains("服务器配置不需要显示广告", Play.Log.ToString());
 			Assert.DoesNotContain("开始下载广告", Play.Log.ToString());
 			foreach (string[] a in Ads) Assert.Null(Play.Get<UITexture>("UI Root/Ad/" + a[0]).mainTexture);
+			Play.Click("UI Root/Ad/Down");
+			Assert.DoesNotContain("OpenURL", Play.Log.ToString());
 		}
 		finally
 		{

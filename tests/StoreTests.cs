@@ -126,12 +126,18 @@ public class StoreTests
 	}
 
 	[Theory]
-	[InlineData(NewBieStep.CLICK_STORE, NewBieStep.CLICK_ADD2)]
-	[InlineData(NewBieStep.CLICK_STORE2, NewBieStep.CLICK_SKILL)]
-	public void OpeningTheStoreMovesTheTutorial(NewBieStep at, NewBieStep to)
+	[InlineData(NewBieStep.CLICK_ADD, NewBieStep.CLICK_ADD, "Level1/Arrow", "Level1/Add")]
+	[InlineData(NewBieStep.CLICK_STORE, NewBieStep.CLICK_ADD2, "Level2/Arrow", "Level2/Add")]
+	[InlineData(NewBieStep.CLICK_STORE2, NewBieStep.CLICK_SKILL, "Skill1000/arraw", "Skill1000")]
+	public void OpeningTheStoreMovesTheTutorialAndShowsItsArrowUntilTheTap(NewBieStep at, NewBieStep to, string arrow, string tap)
 	{
-		Play.Start("is_first_run=0\nnewbie=" + (int)at);
+		Play.Start("is_first_run=0\nnewbie=" + (int)at + "\nlevel_1_amount=10\nmanual_count=100000\nmSkill_1000_opened=1");
 		Play.Click("UI Root/Tabs/Store");
 		Assert.Equal(to, NewBie.step);
+		Assert.True(Shown("Store/Scroll/" + arrow));
+		Play.Click(S + tap);
+		Play.Click("UI Root/BuyDialog/Buy");
+		Assert.NotEqual(to, NewBie.step);
+		Assert.False(Shown("Store/Scroll/" + arrow));
 	}
 }
