@@ -19,6 +19,11 @@ public class Achievement : MonoBehaviour
 		Factory.achievementListener += OnAchievementReach;
 	}
 
+	void OnDestroy()
+	{
+		Factory.achievementListener -= OnAchievementReach;
+	}
+
 	void Start()
 	{
 		InitAch();

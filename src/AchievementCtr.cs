@@ -149,8 +149,9 @@ public class AchievementCtr : MonoBehaviour
 
         if(info.type == AchievementType.MoveMoutain ||  info.type == AchievementType.Item)
         {
+            if (transform.Find("coin_icon").GetComponent<UISprite>().spriteName != "10045")
+                transform.Find("coin_icon").GetComponent<UISprite>().depth--;
             transform.Find("coin_icon").GetComponent<UISprite>().spriteName = "10045";
-            transform.Find("coin_icon").GetComponent<UISprite>().depth--;
         }
 
         info.isGetReward = PlayerPrefs.GetInt("achivRewardIsGeted" + info.id, 0) == 0 ? false : true;

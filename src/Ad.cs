@@ -45,6 +45,7 @@ public class Ad : MonoBehaviour
         if (string.IsNullOrEmpty(www.error) && texture != null)
         {
             texture.mainTexture = www.assetBundle.mainAsset as Texture;
+            www.assetBundle.Unload(false);
             texture.MakePixelPerfect();
 
             if (texture == ad3)
@@ -56,6 +57,7 @@ public class Ad : MonoBehaviour
                 box.center = new Vector3(center.x, -texture.height / 2, center.z);
             }
         }
+        www.Dispose();
     }
 
     void RequestAd(string content)

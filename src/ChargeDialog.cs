@@ -70,6 +70,10 @@ public class ChargeDialog : MonoBehaviour {
             Show(ChargeSku.DuplicateSon);
         };
     }
+
+    private void OnDestroy() {
+        ChargeDelegate.onFinishPendingTransaction -= OnFinishCharge;
+    }
 	
     // Update is called once per frame
     private void Update() {

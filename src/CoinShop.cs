@@ -48,6 +48,10 @@ public class CoinShop : MonoBehaviour {
         };
         Hide();
     }
+
+    private void OnDestroy() {
+        ChargeDelegate.onFinishPendingTransaction -= OnFinishCharge;
+    }
 	
     public static void Hide() {
         if(null == instance) {

@@ -11,14 +11,18 @@ public class CoinShow : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Subscribes a new anonymous handler each Start and never removes it, so the handler
-		// outlives this object.
-		Factory.attributeChangeListener += delegate(AttributeType attr) {
-			Refresh ();
-		};
+		Factory.attributeChangeListener += OnAttributeChange;
 		buyBtn.eClick += delegate(GameObject target) {
 			CoinShop.Show();
 		};	
+		Refresh ();
+	}
+
+	void OnDestroy () {
+		Factory.attributeChangeListener -= OnAttributeChange;
+	}
+
+	void OnAttributeChange (AttributeType attr) {
 		Refresh ();
 	}
 

@@ -263,6 +263,9 @@ public class MountainCtr : MonoBehaviour {
 			if(!isUsing||Mountain.instance.info.level==50)
 			{
 				StopCoroutine("autoAtt");
+				isUsing = false;
+				Factory.mountSkills[1000].onDouble = false;
+				Factory.mountSkills[1000].onUse = false;
 				if(Mountain.instance.info.level!=50)
 					mountainBtn.gameObject.SetActive(false);
 				else
@@ -491,6 +494,7 @@ public class MountainCtr : MonoBehaviour {
 		double timeCount = 0;
 		int add = 1;
 		int count = 0;
+		StopCoroutine("passedTime");
 		isCalculate = true;
 
 

@@ -63,9 +63,9 @@ public class MountainSkillInfo : MonoBehaviour {
 	
 	public CostType type {
 		get{
-			// Below costCondition upgrades are paid with experience, from costCondition on with
-			// coins.
-			return level >= costCondition?CostType.金币:CostType.可用经验;
+			// Upgrades to a level below costCondition are paid with experience, from costCondition
+			// on with coins.
+			return level + 1 >= costCondition?CostType.金币:CostType.可用经验;
 		}
 	}
 	

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The store cell of a mountain skill (index 1000 to 1005); a tap upgrades the skill, in sons
-/// below its costCondition and in coins from it.
+/// to a level below its costCondition and in coins from it.
 /// </summary>
 public class SkillItem : MonoBehaviour
 {

@@ -30,6 +30,20 @@ public class PaymentTests
 	}
 
 	[Fact]
+	public void ARecreatedCoinShopGrantsAPackOnce()
+	{
+		Play.Start("is_first_run=0");
+		Play.Click("UI Root/Top/Buy");
+		GameObject shop = Play.Find("UI Root/CoinShop");
+		Object.Instantiate(shop, shop.transform.parent);
+		Object.DestroyImmediate(shop);
+		Play.Click("UI Root/Top/Buy");
+		BillingSdk.AnswerPaidOnce();
+		Play.Click("UI Root/CoinShop(Clone)/Coin400");
+		Assert.Equal(400UL, Factory.TotalCoin);
+	}
+
+	[Fact]
 	public void PaidActivationLiftsTheLimitAndPays1800Coins()
 	{
 		Play.Start("is_first_run=0\nlevel_1_amount=10");

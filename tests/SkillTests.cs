@@ -43,15 +43,31 @@ public class SkillTests
 	[Fact]
 	public void FromCostConditionASkillCostsCoinsAndAtMaxLevelNothing()
 	{
-		Play.Start(MountainTests.Open + "coin=1000\n" + Skill(1000, 5));
+		Play.Start(MountainTests.Open + "coin=1000\n" + Skill(1000, 4));
 		MountainTests.Show("Store");
 		Play.Click("UI Root/Store/Scroll/Skill1000");
 		Play.Click("UI Root/BuyDialog/Buy");
+		Assert.Equal(5, Factory.mountSkills[1000].level);
+		Assert.Equal(800UL, Factory.TotalCoin);
+		Assert.Equal(0UL, Factory.HistoryCost);
+		Play.Click("UI Root/Store/Scroll/Skill1000");
+		Play.Click("UI Root/BuyDialog/Buy");
 		Assert.Equal(6, Factory.mountSkills[1000].level);
-		Assert.Equal(700UL, Factory.TotalCoin);
+		Assert.Equal(500UL, Factory.TotalCoin);
 		Factory.mountSkills[1000].level = 20;
 		Play.Click("UI Root/Store/Scroll/Skill1000");
 		Assert.False(Play.Find("UI Root/BuyDialog").activeSelf);
+	}
+
+	[Fact]
+	public void Skill0AfterATapKeepsOneTimeCounter()
+	{
+		Play.Start(MountainTests.Open + "history_count=100000\n" + Skill(1000, 1));
+		MountainTests.Show("Mountain");
+		Play.Click(M + "MountainBtn");
+		Play.Click(M + "Skills/1000");
+		Play.Wait(3);
+		Assert.InRange(Factory.mountains[1].timeCost, 3, 4);
 	}
 
 	[Fact]

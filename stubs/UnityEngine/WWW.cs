@@ -103,6 +103,9 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public Object mainAsset { get; internal set; }
+
+        // The bundle holds nothing beside its loaded texture, which stays: nothing to free.
+        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     public class Texture : Object
