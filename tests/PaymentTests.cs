@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 11: the coin shop and the charge dialog, through the billing stand-in.
+/// The coin shop and the charge dialog, through the billing stand-in.
 /// </summary>
 public class PaymentTests
 {

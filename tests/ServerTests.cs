@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the activation code box and the ads, against the server stand-in on a free port.
+/// The activation code box and the ads, against the server stand-in on a free port.
 /// </summary>
 public class ServerTests : IDisposable
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the store's buildings, items, the level limit, the tabs and the message box.
+/// The store's buildings, items, the level limit, the tabs and the message box.
 /// </summary>
 public class StoreTests
 {
