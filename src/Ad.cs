@@ -128,8 +128,7 @@ public class Ad : MonoBehaviour
     {
         get
         {
-            string channel = "examplestudio";
-            return channel;
+            return "examplestudio";
         }
     }
 }

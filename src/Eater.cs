@@ -280,7 +280,7 @@ public class Eater : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 
 			// 吃，在这里工作
-			ulong c = ((ulong)Factory.Total * (ulong)costs[type - 1])/1000;
+			ulong c = (Factory.Total * (ulong)costs[type - 1])/1000;
 			Factory.EatCost += c;
             LastFuck.AddKill((long)c);
             Stat.eats[type - 1] += (long)c;

@@ -124,7 +124,7 @@ public class Factory : MonoBehaviour
             if( baijiSpeedAdd != 0 ) { speed += baijiSpeedAdd; }
 			if(chengjiuSpeedAdd >= 0f){
 				// With chengjiuSpeedAdd 0.25, speed 100 becomes 125.
-				speed *= (float)1+chengjiuSpeedAdd;
+				speed *= 1+chengjiuSpeedAdd;
 			}
 			if(MountainCtr.speedUpCount > 0)
 				speed *= MountainCtr.speedUpCount;
@@ -401,8 +401,7 @@ public class Factory : MonoBehaviour
         get
         {
             // Unsigned; wraps if spent ever exceeds earned.
-            ulong num = Factory.Coin - Factory.HistoryCoinCost;
-            return num;
+            return Factory.Coin - Factory.HistoryCoinCost;
         }
     }
 
@@ -599,8 +598,8 @@ public class Factory : MonoBehaviour
 
 			// Trims visible people down to the smaller of MaxVisual and Total, checked every half
 			// second.
-			if( PersonPool.Count > (int)Mathf.Min((float)MaxVisual, Total) ) {
-				int num = PersonPool.Count - (int)Mathf.Min((float)MaxVisual, Total);
+			if( PersonPool.Count > (int)Mathf.Min(MaxVisual, Total) ) {
+				int num = PersonPool.Count - (int)Mathf.Min(MaxVisual, Total);
 				while( num > 0 ) {
 					GameUI.instance.Delete();
 					num --;

@@ -166,7 +166,6 @@ public class LevelInfo : MonoBehaviour {
         // 720, scale 1 and w 60, a line holds (int)(12 + 0.5) = 12. Thirty items over three lines
         // give widths of 12, 12 and 6 items.
         int w = atlas.GetSprite(level.itemSprite).width;
-        int h = atlas.GetSprite(level.itemSprite).height;
 
         foreach (UISprite line in lines)
         {
@@ -177,8 +176,7 @@ public class LevelInfo : MonoBehaviour {
         List<int> max_list = new List<int>();
         foreach (UISprite line in lines)
         {
-            int max_ = (int)(Util.Width / line.transform.localScale.x / w + 0.5f);
-            max_list.Add(max_);
+            max_list.Add((int)(Util.Width / line.transform.localScale.x / w + 0.5f));
         }        
 
         int amount = level.amount;

@@ -147,7 +147,7 @@ public class Mountain : MonoBehaviour
 				}
 				smallObj.transform.Find("select").gameObject.GetComponent<UISprite>().gameObject.SetActive(true);
 				// Reads the level from the tile's "index" child label, not from the captured item.
-				int index = int.Parse(smallObj.transform.Find("index").gameObject.GetComponent<UILabel>().text.ToString());
+				int index = int.Parse(smallObj.transform.Find("index").gameObject.GetComponent<UILabel>().text);
 				info = Factory.mountains[index];
 				smallObj.transform.Find("newflag").gameObject.SetActive(false);
 				Redraw();
@@ -272,7 +272,7 @@ public class Mountain : MonoBehaviour
 			info.currHP = 0;
 		}
 		currHp.text = string.Format("HP:{0}", info.currHP);
-		hplength.fillAmount = info.currHP / (float)info.maxHP;
+		hplength.fillAmount = info.currHP / info.maxHP;
 		// Later checks override this: a locked predecessor, or level 1 while the screen is not
 		// open, shows the lock again.
 		if (isOpen || (info.level > 1 && info.GetPre().passed))
@@ -480,19 +480,19 @@ public class Mountain : MonoBehaviour
 		}
 		else if (info.level == 4 || info.level == 5)
 		{
-			Factory.baijiSpeedAdd += (long)((info.level == 4) ? 6000 : 20000);
+			Factory.baijiSpeedAdd += (info.level == 4) ? 6000 : 20000;
 		}
 		else if (info.level > 5 && info.level < 10)
 		{
-			Factory.baijiSpeedAdd += (long)((info.level == 9) ? 30000 : (10000 + (info.level - 6) * 5000));
+			Factory.baijiSpeedAdd += (info.level == 9) ? 30000 : (10000 + (info.level - 6) * 5000);
 		}
 		else if (info.level == 10 || info.level == 11)
 		{
-			Factory.baijiSpeedAdd += (long)((info.level == 10) ? 100000 : 40000);
+			Factory.baijiSpeedAdd += (info.level == 10) ? 100000 : 40000;
 		}
 		else
 		{
-			Factory.baijiSpeedAdd += (long)((info.level % 5 == 0) ? 150000 : 50000);
+			Factory.baijiSpeedAdd += (info.level % 5 == 0) ? 150000 : 50000;
 		}
 
 		StartCoroutine("rewardeffect");

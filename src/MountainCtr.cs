@@ -61,7 +61,7 @@ public class MountainCtr : MonoBehaviour {
 		{
 			// Each tap spends 0.1% of Factory.Total. For example, a Total of 50000 gives 50 damage
 			// and 50 cost per tap.
-			return (float)Factory.Total*rate;
+			return Factory.Total*rate;
 		}
 		
 	}
