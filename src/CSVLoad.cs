@@ -73,19 +73,19 @@ public class CSVLoad : MonoBehaviour {
             if(header.Count == 0) {
                 header.AddRange(stringGrid);
             } else {
-                Dictionary<string, string> test = new Dictionary<string, string>();
+                Dictionary<string, string> row = new Dictionary<string, string>();
                 for(int j = 0; j < header.Count; j++) {
                     // Short rows get null for the missing columns; extra cells past the header are
                     // dropped.
                     string tmp = j < stringGrid.Count ? stringGrid[j] : null;
                     // Duplicate header names keep the last column's value.
-                    if(test.ContainsKey(header[j])) {
-                        test[header[j]] = tmp;
+                    if(row.ContainsKey(header[j])) {
+                        row[header[j]] = tmp;
                     } else {
-                        test.Add(header[j], tmp);
+                        row.Add(header[j], tmp);
                     }
                 }
-                parentgrid.Add(test);
+                parentgrid.Add(row);
             }
         }
         return parentgrid;
@@ -113,16 +113,16 @@ public class CSVLoad : MonoBehaviour {
             if(header.Count == 0) {
                 header.AddRange(stringGrid);
             } else {
-                Dictionary<string, string> test = new Dictionary<string, string>();
+                Dictionary<string, string> row = new Dictionary<string, string>();
                 for(int j = 0; j < header.Count; j++) {
                     string tmp = j < stringGrid.Count ? stringGrid[j] : null;
-                    if(test.ContainsKey(header[j])) {
-                        test[header[j]] = tmp;
+                    if(row.ContainsKey(header[j])) {
+                        row[header[j]] = tmp;
                     } else {
-                        test.Add(header[j], tmp);
+                        row.Add(header[j], tmp);
                     }
                 }
-                parentgrid.Add(test);
+                parentgrid.Add(row);
             }
         }
         return parentgrid;
@@ -149,16 +149,16 @@ public class CSVLoad : MonoBehaviour {
             if(header.Count == 0) {
                 header.AddRange(stringGrid);
             } else {
-                Dictionary<string, string> test = new Dictionary<string, string>();
+                Dictionary<string, string> row = new Dictionary<string, string>();
                 for(int j = 0; j < header.Count; j++) {
                     string tmp = j < stringGrid.Count ? stringGrid[j] : null;
-                    if(test.ContainsKey(header[j])) {
-                        test[header[j]] = tmp;
+                    if(row.ContainsKey(header[j])) {
+                        row[header[j]] = tmp;
                     } else {
-                        test.Add(header[j], tmp);
+                        row.Add(header[j], tmp);
                     }
                 }
-                parentgrid.Add(test);
+                parentgrid.Add(row);
             }
         }
         return parentgrid;

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class DamegeCtr : MonoBehaviour {
 
-	int v2 = -1;
+	int slot = -1;
 	/// <summary>
 	/// Each read yields a fresh random index from 0 to 3, matching the four hpUp and hpDown slots.
 	/// </summary>
-	public static int v{
+	public static int randomSlot{
 		get{
 			return Random.Range(0,4);
 		}
@@ -16,10 +16,10 @@ public class DamegeCtr : MonoBehaviour {
 		
 	
 		// Caches the index so the rise in Begin and the fall in Finished use the same slot pair.
-		v2 = v;
+		slot = randomSlot;
 		gameObject.GetComponent<TweenPosition> ().onFinished.Clear ();
 		gameObject.GetComponent<TweenPosition> ().onFinished.Add (new EventDelegate (Finished));
-		TweenPosition.Begin (gameObject, 0.4f, MountainCtr.instance.hpUp[v2]);
+		TweenPosition.Begin (gameObject, 0.4f, MountainCtr.instance.hpUp[slot]);
 		gameObject.GetComponent<TweenPosition> ().enabled = true;
 	}
 
@@ -31,7 +31,7 @@ public class DamegeCtr : MonoBehaviour {
 	{
 		gameObject.GetComponent<TweenPosition> ().onFinished.Clear ();
 		gameObject.GetComponent<TweenPosition> ().onFinished.Add (new EventDelegate (Hide));
-		TweenPosition.Begin (gameObject, 0.4f, MountainCtr.instance.hpDown[v2]);
+		TweenPosition.Begin (gameObject, 0.4f, MountainCtr.instance.hpDown[slot]);
 		gameObject.GetComponent<TweenPosition> ().enabled = true;
 	}
 
