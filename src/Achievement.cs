@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using System.Security.Cryptography;
 
 /// <summary>
 /// 成就管理器，负责游戏中成就的相关支持

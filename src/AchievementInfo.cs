@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Security.Cryptography;
 
 /// <summary>
 /// 每个成就类型

@@ -564,9 +564,7 @@ public class Factory : MonoBehaviour
 		Over5000 = PlayerPrefs.GetInt ("SonOver5000", 0) == 0 ? false : true;
 	}
 
-	private
-		
-	IEnumerator ShowFirstGift()
+	private IEnumerator ShowFirstGift()
     {
         yield return new WaitForSeconds(2);
         MessageBox.Show(String.Empty, String.Empty, string.Format("{0}",TxtReader.LocalString("factory_ShowFirstGift")), String.Empty, TxtReader.LocalString("factory_ShowFirstGift2"));

@@ -167,9 +167,6 @@ public class MountainCtr : MonoBehaviour {
 			
 		}
 
-		if(!isUsing)
-			isUsing = false;
-		
 		StartCoroutine("shake");
 	}
 
